@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using torneTec.Veos.Common.Libraries.BuilderCore.VariableDescription;
 using torneTec.Veos.Common.Libraries.BuilderTypes.VariableDescription;
+using torneTec.Veos.Common.Libraries.CodeGenerationBase.Properties;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities;
 using torneTec.Veos.Common.Libraries.VeosTypes;
 
@@ -47,6 +48,11 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.VariableDescription
         protected VariableDescriptorBase(string readableName)
             : this()
         {
+            if (string.IsNullOrWhiteSpace(readableName) || !CodeGenerationUtilities.IsCIdentifier(readableName))
+            {
+                throw new System.ArgumentException(Resources.VariableDescriptorBase_VariableDescriptorBase_Invalid_readableName, "readableName");
+            }
+
             this.ReadableName = readableName;
         }
 

@@ -198,7 +198,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
                     }
 
                     this.WriteMessage(LogFileMessageTexts.LogText_CodeFileSymbolsForCalMeas);
-                    var variableDescription = new VariableDescription(this.RecentTargetPlatform);
+                    var variableDescription = new Libraries.BuilderCore.VariableDescription.VariableDescription(this.RecentTargetPlatform);
                     this.recentVariableDescription = new VariableDescriptorGroup(variableDescription, this.Name);
                     this.GetAccessibleVariablesInternal(this.recentVariableDescription);
                     this.WriteMessage(LogFileMessageTexts.LogText_Done);

@@ -112,7 +112,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
                 return ((CodeFile)codeFile).CodeFileDescriptor;
             }
 
-            return new CodeFileDescriptor(codeFile.Path, codeFile.Name);
+            return new CodeFileDescriptor(codeFile.Name, codeFile.Path);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         /// </summary>
         /// <param name="dependencies">All <see cref="ICodeFile"/>s that have been found</param>
         /// <param name="codeFile">Found <see cref="ICodeFile"/> that should be traversed</param>
-        internal static void DetermineDependenciesRecursive(ICollection<ICodeFile> dependencies, ICodeFile codeFile)
+        internal static void DetermineDependenciesRecursive(this ICollection<ICodeFile> dependencies, ICodeFile codeFile)
         {
             foreach (var innerCodeFile in codeFile.Dependencies)
             {

@@ -1,6 +1,7 @@
 using torneTec.Veos.Common.Libraries.BuilderTypes.CodeGeneration;
 using torneTec.Veos.Common.Libraries.BuilderTypes.Topology;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.Exception;
+using torneTec.Veos.Common.Libraries.CodeGenerationBase.Properties;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,14 +42,14 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
 
             if (!Validate())
             {
-                throw new CodeGeneratorException(Properties.Resources.CodeGeneration_ValidationFailed);
+                throw new CodeGeneratorException(Resources.CodeGeneration_ValidationFailed);
             }
 
-            WriteMessage(Properties.LogFileMessageTexts.LogText_UpdatingVpuTopology);
+            WriteMessage(LogFileMessageTexts.LogText_UpdatingVpuTopology);
 
             bool result = UpdateVpuTopologyInternal(vpuTopology);
 
-            WriteMessage(Properties.LogFileMessageTexts.LogText_Done);
+            WriteMessage(LogFileMessageTexts.LogText_Done);
 
             return result;
         }
