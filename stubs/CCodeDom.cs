@@ -551,20 +551,11 @@ namespace torneTec.Common.CCodeDom.CCodeMembers
     /// <summary>Base class of the statements, with statements written before and after it.</summary>
     public abstract class CCodeStatement : ICCodeSection
     {
-        private CCodeStatementCollection preStatements;
-        private CCodeStatementCollection postStatements;
+        /// <inheritdoc />
+        public ICCodeStatementCollection PreStatements { get; } = new CCodeStatementCollection();
 
         /// <inheritdoc />
-        public ICCodeStatementCollection PreStatements
-        {
-            get { return this.preStatements ?? (this.preStatements = new CCodeStatementCollection()); }
-        }
-
-        /// <inheritdoc />
-        public ICCodeStatementCollection PostStatements
-        {
-            get { return this.postStatements ?? (this.postStatements = new CCodeStatementCollection()); }
-        }
+        public ICCodeStatementCollection PostStatements { get; } = new CCodeStatementCollection();
     }
 
     /// <summary>A comment line.</summary>

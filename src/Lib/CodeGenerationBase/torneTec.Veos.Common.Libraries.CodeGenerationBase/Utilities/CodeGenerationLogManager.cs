@@ -28,12 +28,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         /// <param name="verbosity">The verbosity level of the message.</param>
         public static void LogMessage(string message, VerbosityLevel verbosity = VerbosityLevel.Maximum)
         {
-            lock (logFiles)
+            foreach (string logFile in logFiles.Values)
             {
-                foreach (string logFile in logFiles.Values)
-                {
-                    WriteLine(logFile, message, verbosity);
-                }
+                WriteLine(logFile, message, verbosity);
             }
         }
 
@@ -45,13 +42,10 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         /// <param name="verbosity">The verbosity level of the message.</param>
         public static void LogMessage(ICodeGenerator source, string message, VerbosityLevel verbosity)
         {
-            lock (logFiles)
+            string logFile;
+            if (logFiles.TryGetValue(source, out logFile))
             {
-                string logFile;
-                if (source != null && logFiles.TryGetValue(source, out logFile))
-                {
-                    WriteLine(logFile, message, verbosity);
-                }
+                WriteLine(logFile, message, verbosity);
             }
         }
 
@@ -64,10 +58,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         {
             Directory.CreateDirectory(targetDirectory);
 
-            lock (logFiles)
-            {
-                logFiles[source] = Path.Combine(targetDirectory, source.GetType().Name + LogFileExtension);
-            }
+            logFiles[source] = Path.Combine(targetDirectory, source.GetType().Name + LogFileExtension);
         }
 
         /// <summary>
@@ -76,10 +67,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         /// <param name="source">The code generator to unregister.</param>
         public static void UnregisterLogWriter(ICodeGenerator source)
         {
-            lock (logFiles)
-            {
-                logFiles.Remove(source);
-            }
+            logFiles.Remove(source);
         }
 
         /// <summary>
@@ -87,10 +75,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         /// </summary>
         public static void Reset()
         {
-            lock (logFiles)
-            {
-                logFiles.Clear();
-            }
+            logFiles.Clear();
         }
 
         /// <summary>
