@@ -1,0 +1,6 @@
+#include "Sample_Lib.h"
+
+void SampleLib_Count(uint16 *counter)
+{
+    (*counter)++;
+}
