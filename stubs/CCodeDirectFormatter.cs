@@ -135,7 +135,7 @@ namespace torneTec.Common.CCodeDom.CCodeFormatters
                     this.Line("#endif");
                     break;
                 case CCodeVariableDeclarationStatement declaration:
-                    this.Line((declaration.IsStatic ? string.Empty : "extern ") + this.Declaration(declaration) + ";");
+                    this.Line((declaration.IsStatic ? "static " : "extern ") + this.Declaration(declaration) + ";");
                     break;
                 case CCodeFunctionDeclarationStatement function:
                     this.Line(this.Signature(function) + ";");
