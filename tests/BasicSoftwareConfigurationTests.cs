@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using torneTec.Veos.Common.Libraries.BuilderCore.CodeGeneration;
+using torneTec.Veos.Common.Libraries.BuilderTypes.CodeGeneration;
 using torneTec.Veos.Common.Libraries.BuilderTypes.IO;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration.BswImplementation;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.Exception;
@@ -29,9 +30,14 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
             ICodeFileCollection neutralFiles = generator.StartCodeGeneration(new NeutralTargetPlatform(), neutralDirectory);
             AssertCopied(neutralDirectory, neutralFiles, "Generic/Sample_Lib.c", "Generic/Sample_Types.h");
 
+            ITargetPlatform tsmPlatform = TestEnvironment.TsmPlatform();
             string tsmDirectory = TestEnvironment.NewDirectory();
-            ICodeFileCollection tsmFiles = generator.StartCodeGeneration(TestEnvironment.TsmPlatform(), tsmDirectory);
+            ICodeFileCollection tsmFiles = generator.StartCodeGeneration(tsmPlatform, tsmDirectory);
             AssertCopied(tsmDirectory, tsmFiles, "SampleBoard/SampleCc/Sample_Board.c", "Generic/Sample_Lib.c", "Generic/Sample_Types.h");
+
+            string otherDirectory = TestEnvironment.NewDirectory();
+            ICodeFileCollection otherFiles = generator.StartCodeGeneration(tsmPlatform, otherDirectory);
+            AssertCopied(otherDirectory, otherFiles, "SampleBoard/SampleCc/Sample_Board.c", "Generic/Sample_Lib.c", "Generic/Sample_Types.h");
         }
 
         [Fact]
@@ -102,7 +108,16 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
         public void ImplementationWithoutConfigurationIsReportedAndGetsNoGenericFilesUntilItsConfigurationIsAdded()
         {
             NoConfigurationGenerator generator = null;
-            string output = TestEnvironment.CaptureOutput(() => generator = new NoConfigurationGenerator());
+            string output;
+            try
+            {
+                WriteConfiguration(NoConfigurationName + "Spare", "<GenericFiles><HeaderFiles><HeaderFile>Spare_Types.h</HeaderFile></HeaderFiles></GenericFiles>");
+                output = TestEnvironment.CaptureOutput(() => generator = new NoConfigurationGenerator());
+            }
+            finally
+            {
+                File.Delete(ConfigurationPath(NoConfigurationName + "Spare"));
+            }
 
             AssertMessage(output, "BasicSoftwareConfigurationNotFoundMessage", NoConfigurationName);
             Assert.False(generator.Properties.IsComplete);

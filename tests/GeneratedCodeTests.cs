@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using torneTec.Common.CCodeDom;
 using torneTec.Common.CCodeDom.CCodeFormatters;
 using torneTec.Common.CCodeDom.CCodeMembers;
+using torneTec.Veos.Common.Libraries.BuilderCore.IO;
 using torneTec.Veos.Common.Libraries.BuilderTypes.CodeGeneration;
 using torneTec.Veos.Common.Libraries.BuilderTypes.IO;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.Exception;
+using torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities;
 using torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom;
 using Xunit;
 
@@ -109,11 +112,61 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
                 g.SaveFile(new Header("Sample", g));
             });
 
+            generator.Configuration.ModuleConfigurations.Add(TestEnvironment.CreateModule());
+            ITargetPlatform platform = TestEnvironment.TsmPlatform();
+
             CodeGeneratorUtilityException exception = null;
-            string output = TestEnvironment.CaptureOutput(() => exception = Assert.Throws<CodeGeneratorUtilityException>(() => Generate(generator, directory)));
+            string output = TestEnvironment.CaptureOutput(() => exception = Assert.Throws<CodeGeneratorUtilityException>(() => generator.StartCodeGeneration(platform, directory)));
 
             Assert.Equal("The code file '" + fileName + "' could not be written.", exception.Message);
             Assert.Contains("Error CodeGenerationBase #99.1545.4 (FileAccessFailedMessage): file '" + fileName + "' Please contact the support.", output);
+            TestEnvironment.CaptureOutput(() => Assert.Throws<CodeGeneratorUtilityException>(() => generator.StartCodeGeneration(platform, directory)));
+        }
+
+        [Fact]
+        public void DependenciesAreDeterminedOnceEachThroughSharedFilesAndCycles()
+        {
+            var shared = new CodeFileDescriptor("Shared.h", "include");
+            var top = new CodeFileDescriptor("Top.h", "include");
+            foreach (string name in new[] { "First.h", "Second.h" })
+            {
+                var descriptor = new CodeFileDescriptor(name, "include");
+                descriptor.Dependencies.Add(shared);
+                top.Dependencies.Add(descriptor);
+            }
+
+            Assert.Equal(new[] { "First.h", "Second.h", "Shared.h" }, top.ToCodeFile().DetermineDependencies().Select(file => file.Name).OrderBy(name => name, StringComparer.Ordinal));
+
+            var generator = new BuildingGenerator(null);
+            var first = new Header("First", generator);
+            var second = new Header("Second", generator);
+            first.Dependencies.Add(second);
+            second.Dependencies.Add(first);
+
+            Assert.Equal(new ICodeFile[] { second, first }, first.DetermineDependencies());
+        }
+
+        [Fact]
+        public void DefinesAndCallArgumentsWriteNumbersAsCInAnyCulture()
+        {
+            CultureInfo original = CultureInfo.CurrentCulture;
+            var file = new CCodeSourceFile("Gains");
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                file.AddDefine("GAINS_FRONT", 1.5);
+                file.AddMultiDefine("Rear").AddDefine("GAINS_REAR", 0.25);
+                file.AddFunction("Gains_Init").AddFunctionCall("Gains_Set", 2.5);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = original;
+            }
+
+            string text = Format(file);
+            Assert.Contains("#define GAINS_FRONT 1.5\n", text);
+            Assert.Contains("#define GAINS_REAR 0.25\n", text);
+            Assert.Contains("    Gains_Set(2.5);\n", text);
         }
 
         [Fact]

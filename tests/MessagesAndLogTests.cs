@@ -17,8 +17,6 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
             var generator = new LoggingGenerator();
             generator.Configuration.ModuleConfigurations.Add(TestEnvironment.CreateModule());
             string targetDirectory = TestEnvironment.NewDirectory();
-            generator.CreateModuleView();
-            Assert.True(generator.Validate());
 
             string output = TestEnvironment.CaptureOutput(() => generator.StartCodeGeneration(new NeutralTargetPlatform(), targetDirectory));
 

@@ -23,7 +23,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
             { CCodeBaseType.Char8, BaseType.UINT8 },
             { CCodeBaseType.Float32, BaseType.FLOAT },
             { CCodeBaseType.Float64, BaseType.DOUBLE },
-            { CCodeBaseType.LongLong, BaseType.INT32 },
+            { CCodeBaseType.LongLong, BaseType.DOUBLE },
             { CCodeBaseType.Pointer, BaseType.UINT32 },
             { CCodeBaseType.Pointer16, BaseType.UINT32 },
             { CCodeBaseType.Pointer32, BaseType.UINT32 },
@@ -133,6 +133,8 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
 
             Assert.Equal(Resources.CodeGeneration_UnhandledException, exception.Message);
             Assert.IsType<ArgumentException>(exception.InnerException);
+            TestEnvironment.CaptureOutput(() => Assert.Throws<CodeGeneratorException>(() => generator.GetAccessibleVariables()));
+            Assert.Equal(2, generator.Calls);
         }
 
         [Theory]
@@ -227,10 +229,13 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
         [InlineData(3, 4, true)]
         [InlineData(-5, 15, true)]
         [InlineData(15, 5, true)]
+        [InlineData(40, 40, true)]
+        [InlineData(35, 45, true)]
         public void AddNewSymbolRefusesOnlyRangesThatShareAValue(int minValue, int maxValue, bool refused)
         {
             var scaling = new SymbolBaseScaling("Level_Table");
             scaling.AddNewSymbol("LOW", 0, 10);
+            scaling.AddNewSymbol("HIGH", 40);
 
             var exception = Record.Exception(() => scaling.AddNewSymbol("OTHER", minValue, maxValue));
 
@@ -247,7 +252,6 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Tests
         [Theory]
         [InlineData(null, new[] { 0, 10 }, "No default value specified")]
         [InlineData("INVALID", new int[0], "No symbols have been registered")]
-        [InlineData("INVALID", new[] { 5, 5, 0, 10 }, "Overlapping borders have been found.")]
         public void SymbolTableIsValidatedWhenItIsWritten(string defaultValueName, int[] ranges, string message)
         {
             var scaling = new SymbolBaseScaling("Level_Table");

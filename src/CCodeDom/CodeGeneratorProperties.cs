@@ -155,6 +155,8 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
             this.ModuleConfigurationDefinitionReference = GetDefinitionReferenceFromModuleType(provider.ModuleConfigurationType);
             CodeGenerationLogManager.LogMessage(string.Format("Declared reference type is {0}", this.ModuleConfigurationDefinitionReference), VerbosityLevel.VerbosityLow);
 
+            requiredModuleConfigurations.Clear();
+            optionalModuleConfigurations.Clear();
             foreach (Type moduleConfType in provider.RequiredReferencedModuleConfigurationTypes)
             {
                 requiredModuleConfigurations.Add(GetDefinitionReferenceFromModuleType(moduleConfType));

@@ -199,8 +199,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
 
                     this.WriteMessage(LogFileMessageTexts.LogText_CodeFileSymbolsForCalMeas);
                     var variableDescription = new Libraries.BuilderCore.VariableDescription.VariableDescription(this.RecentTargetPlatform);
-                    this.recentVariableDescription = new VariableDescriptorGroup(variableDescription, this.Name);
-                    this.GetAccessibleVariablesInternal(this.recentVariableDescription);
+                    var variableDescriptorGroup = new VariableDescriptorGroup(variableDescription, this.Name);
+                    this.GetAccessibleVariablesInternal(variableDescriptorGroup);
+                    this.recentVariableDescription = variableDescriptorGroup;
                     this.WriteMessage(LogFileMessageTexts.LogText_Done);
                     return this.recentVariableDescription;
                 }
@@ -274,19 +275,18 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
                 throw new ArgumentNullException("targetDirectory");
             }
 
-            CodeGenerationLogManager.RegisterLogWriter(this, targetDirectory);
-            
             try
             {
                 if (this.generatedCodeFiles != null)
                 {
-                    if (this.generatedCodeFiles.Any() && platform.Equals(this.generatedCodeFiles.TargetPlatform))
+                    if (this.generatedCodeFiles.Any() && platform.Equals(this.generatedCodeFiles.TargetPlatform) && targetDirectory == this.RecentOutputDirectory)
                     {
                         return this.generatedCodeFiles;
                     }
                 }
 
                 this.CreateModuleView();
+                CodeGenerationLogManager.RegisterLogWriter(this, targetDirectory);
 
                 if (!this.Validate())
                 {
@@ -314,14 +314,17 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
 
                     return this.generatedCodeFiles;
                 }
+                this.generatedCodeFiles = null;
                 return null;
             }
             catch (CodeGeneratorBaseException)
             {
+                this.generatedCodeFiles = null;
                 throw;
             }
             catch (System.Exception ex)
             {
+                this.generatedCodeFiles = null;
                 CodeGenerationExceptionHandler.ManageUnhandledException(ex);
 
                 throw new CodeGeneratorException(

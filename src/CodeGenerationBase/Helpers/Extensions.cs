@@ -1,5 +1,6 @@
 namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
 {
+    using System.Globalization;
     using torneTec.Common.CCodeDom;
     using torneTec.Common.CCodeDom.CCodeMembers;
 
@@ -380,7 +381,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>The added statement</returns>
         public static CCodeDefineStatement AddDefine(this CCodeMultiDefineStatement multiDefine, string defineName, object defineValue)
         {
-            var value = defineValue.ToString();
+            var value = System.Convert.ToString(defineValue, CultureInfo.InvariantCulture);
             var define = new CCodeDefineStatement(defineName, new CCodeVariableReferenceExpression(value));
             multiDefine.Defines.Add(define);
             return define;
@@ -396,7 +397,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>The added statement</returns>
         public static CCodeDefineStatement AddDefine(this CCodeFile codeFile, string defineName, object defineValue, string comment = "")
         {
-            var value = defineValue.ToString();
+            var value = System.Convert.ToString(defineValue, CultureInfo.InvariantCulture);
             var define = new CCodeDefineStatement(defineName, new CCodeVariableReferenceExpression(value));
             codeFile.Defines.Add(new CCodeEmptyStatement());
             if (!string.IsNullOrWhiteSpace(comment))
@@ -827,7 +828,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
                 }
                 else
                 {
-                    functionCallExpression.Parameters.Add(parameter.ToString());
+                    functionCallExpression.Parameters.Add(System.Convert.ToString(parameter, CultureInfo.InvariantCulture));
                 }
             }
 

@@ -62,5 +62,16 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
 
 			return dependencies;
 		}
+
+		public override bool Equals(object obj)
+		{
+			var other = obj as CodeFile;
+			return other != null && string.Equals(descriptor.FullPath, other.descriptor.FullPath);
+		}
+
+		public override int GetHashCode()
+		{
+			return descriptor.FullPath.GetHashCode();
+		}
 	}
 }

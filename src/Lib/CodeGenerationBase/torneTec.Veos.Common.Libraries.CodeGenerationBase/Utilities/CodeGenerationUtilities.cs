@@ -124,8 +124,11 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities
         {
             foreach (var innerCodeFile in codeFile.Dependencies)
             {
-                dependencies.Add(innerCodeFile);
-                DetermineDependenciesRecursive(dependencies, innerCodeFile);
+                if (!dependencies.Contains(innerCodeFile))
+                {
+                    dependencies.Add(innerCodeFile);
+                    DetermineDependenciesRecursive(dependencies, innerCodeFile);
+                }
             }
         }
 

@@ -141,7 +141,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration.BswIm
 
 		private static bool IsBswImplementationWithCorrespondingName(Tuple<string, string, BswImplementationFileCollection> implementationEntry, string implementationName)
 		{
-			return string.Equals(implementationEntry.Item1, implementationName, StringComparison.InvariantCultureIgnoreCase) || (!string.IsNullOrWhiteSpace(implementationEntry.Item2) && implementationEntry.Item2.Contains(implementationName));
+			return string.Equals(implementationEntry.Item1, implementationName, StringComparison.InvariantCultureIgnoreCase) || (!string.IsNullOrWhiteSpace(implementationEntry.Item2) && string.Equals(Path.GetFileNameWithoutExtension(implementationEntry.Item2), implementationName, StringComparison.InvariantCultureIgnoreCase));
 		}
 	}
 }

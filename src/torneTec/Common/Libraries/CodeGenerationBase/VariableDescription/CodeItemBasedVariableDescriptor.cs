@@ -96,7 +96,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.VariableDescription
         /// <exception cref="System.ArgumentNullException"><c>ArgumentNullExpcetion</c> thrown when parameter is <c>null</c>.</exception>
         /// <exception cref="System.ArgumentException"><c>ArgumentException</c> thrown when definition statement contains unsupported components.</exception>
         public CodeItemBasedVariableDescriptor(CCodeVariableDefinitionStatement definitionStatement)
-            : this(definitionStatement.Declaration)
+            : this(definitionStatement == null ? null : definitionStatement.Declaration)
         {
         }
         #endregion
@@ -182,7 +182,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.VariableDescription
                 }
                 else if (this.symbolDeclaration.Type == CCodeBaseType.LongLong)
                 {
-                    baseType = BaseType.INT32;
+                    baseType = BaseType.DOUBLE;
                 }
                 else if (this.symbolDeclaration.Type == CCodeBaseType.Pointer)
                 {

@@ -242,7 +242,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.VariableDescription
         {
             var toCheck = this.registeredSymbols.Values.Where(containedBorder =>containedBorder != border).ToArray();
 
-            return toCheck.Any(registeredBorder => registeredBorder.Range != 0 && (registeredBorder.MinValue <= border.MaxValue && registeredBorder.MaxValue >= border.MinValue));
+            return toCheck.Any(registeredBorder => registeredBorder.MinValue <= border.MaxValue && registeredBorder.MaxValue >= border.MinValue);
         }
         #endregion
 
