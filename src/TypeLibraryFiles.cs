@@ -115,7 +115,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase
                 if (stringReader != null) stringReader.Dispose();
             }
         }
-        #endregion serinitaltypezerialize.
+        #endregion Serializer
         #region SaveToFile
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
             {
                 CodeGenerator = generator.Properties.BasicSoftwareImplementationName,
                 CodeGeneratorVersion = GetAssemblyVersionFromType(generator.GetType()),
-                Generator = torneTec.Veos.Common.Libraries.CodeGenerationBase.Properties.Resources.CodeGeneratorProduct,
+                Generator = Resources.CodeGeneratorProduct,
                 GeneratorVersion = CodeGenerationFileHeaderInformation.applicationBuildVersion
             };
         }
@@ -38,7 +38,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
         public override string ToString()
         {
             return string.Format(
-                torneTec.Veos.Common.Libraries.CodeGenerationBase.Properties.Resources.CodeFileHeaderInformation_FormatTemplate,
+                Resources.CodeFileHeaderInformation_FormatTemplate,
                 this.Generator,
                 this.GeneratorVersion,
                 this.CodeGenerator,

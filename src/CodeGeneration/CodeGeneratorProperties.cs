@@ -121,7 +121,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
         /// </summary>
         internal bool ResetProperties()
         {
-            CodeGenerationLogManager.LogMessage(string.Format("Resetting properties"), VerbosityLevel.VerbosityLow);
+            CodeGenerationLogManager.LogMessage("Resetting properties", VerbosityLevel.VerbosityLow);
  
             if (!IsComplete)
             {
@@ -144,7 +144,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
             CodeGenerationProviderAttribute[] attributes = codeGeneratorType.GetCustomAttributes(true).OfType<CodeGenerationProviderAttribute>().ToArray();
             if(!attributes.Any())
             {
-                CodeGenerationLogManager.LogMessage(string.Format("No code generation provider attribute found"), VerbosityLevel.VerbosityLow);
+                CodeGenerationLogManager.LogMessage("No code generation provider attribute found", VerbosityLevel.VerbosityLow);
                 throw new CodeGeneratorUtilityException(Resources.CodeGeneratorProperties_InvalidOwner);
             }
 

@@ -42,12 +42,12 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.ModuleConfiguration
 
             if (newModuleWrapper != null)
             {
-                List<IMessage> contigurationResetMessages;
-                EnumImportExportResult conversionResult = conversionMethod(module, newModuleWrapper, out contigurationResetMessages);
+                List<IMessage> conversionMessages;
+                EnumImportExportResult conversionResult = conversionMethod(module, newModuleWrapper, out conversionMessages);
 
                 if (EnumImportExportResult.ImportExportOk != conversionResult)
                 {
-                    EvaluateWrapperActionsForErrors(module.DefinitionReference, contigurationResetMessages, module.GetName(), newModuleWrapper);
+                    EvaluateWrapperActionsForErrors(module.DefinitionReference, conversionMessages, module.GetName(), newModuleWrapper);
                 }
 
                 moduleWrapper = newModuleWrapper;

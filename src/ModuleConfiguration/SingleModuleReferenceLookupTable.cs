@@ -137,11 +137,11 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.ModuleConfiguration
                 // check type of result
                 if (requestedModule is IModule)
                 {
-                    var typedContainer = requestedModule as TResultModuleType;
-                    if (typedContainer != null)
+                    var typedModule = requestedModule as TResultModuleType;
+                    if (typedModule != null)
                     {
                         correctType = true;
-                        return typedContainer;
+                        return typedModule;
                     }
                     var incorrectTypeMessage = new WrongReferenceTypeInContainerMessage(
                         WrappedModule.GetName(),

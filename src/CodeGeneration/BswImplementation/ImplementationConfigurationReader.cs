@@ -38,19 +38,18 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration.BswIm
 
 			if (!implementationCache.ContainsImplementation(basicSoftwareImplementationName))
 			{
-				CodeGenerationLogManager.LogMessage(string.Format("Settings not found in first attempt. Refreshing"));
+				CodeGenerationLogManager.LogMessage("Settings not found in first attempt. Refreshing");
 				RefreshImplementationCache();
 			}
 
 			if (!implementationCache.ContainsImplementation(basicSoftwareImplementationName))
 			{
-				CodeGenerationLogManager.LogMessage(string.Format("Settings not found in second attempt. Erroneous config directory."));
+				CodeGenerationLogManager.LogMessage("Settings not found in second attempt. Erroneous config directory.");
 				new BasicSoftwareConfigurationNotFoundMessage(basicSoftwareImplementationName).Submit();
 				return null;
 			}
 
-			BswImplementationFileCollection result = implementationCache.GetImplementation(basicSoftwareImplementationName);
-			return result;
+			return implementationCache.GetImplementation(basicSoftwareImplementationName);
         }
 
 		private static void RefreshImplementationCache()
@@ -61,27 +60,26 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration.BswIm
 				CodeGenerationLogManager.LogMessage(string.Format("Configuration directory '{0}' not found.", ConfigurationDirectory.FullPath), BuilderTypes.Output.VerbosityLevel.Warning);
 				return ;
 			}
-			var ofiles = ConfigurationDirectory.ListFiles();
-			var files = ofiles.Where(item => item.Name.EndsWith(".bsw")).ToArray();
+			var files = ConfigurationDirectory.ListFiles().Where(item => item.Name.EndsWith(Constants.BasicSoftwareConfigFileExtension)).ToArray();
 			CodeGenerationLogManager.LogMessage(string.Format("Found {0} config files.", files.Length));
 
-			foreach (var fa in files)
+			foreach (var file in files)
 			{
                 try
                 {
 					
-					CodeGenerationLogManager.LogMessage(string.Format("Parsing file {0}", fa.FullPath));
-                    var bswImplementation = ReadConfigurationFromFile(fa, fa.Name, false);
+					CodeGenerationLogManager.LogMessage(string.Format("Parsing file {0}", file.FullPath));
+                    var bswImplementation = ReadConfigurationFromFile(file, file.Name, false);
 					CodeGenerationLogManager.LogMessage(string.Format("Implementation found {0}", bswImplementation.name));
                     var genericFileConfiguration = new GenericFileConfiguration(bswImplementation, ConfigurationDirectory.Parent);
                     CodeGenerationLogManager.LogMessage(string.Format("Found {0} generic files", genericFileConfiguration.PlatformNeutralFiles.Count()));
                     var implementationFiles = new BswImplementationFileCollection(genericFileConfiguration);
-                    implementationCache.Add(new Tuple<string, string, BswImplementationFileCollection>(bswImplementation.name, fa.Name, implementationFiles));
+                    implementationCache.Add(new Tuple<string, string, BswImplementationFileCollection>(bswImplementation.name, file.Name, implementationFiles));
                 }
                 catch (System.Exception e)
                 {
 					CodeGenerationLogManager.LogMessage(string.Format("Error: {0} ({1}): {2}", e.Message, e.GetType().FullName, e.StackTrace));
-                    CodeGenerationLogManager.LogMessage(CodeGenerationUtilities.FormatString("Error while reading basic software implementation configuration from file '{0}'.", fa.FullPath), BuilderTypes.Output.VerbosityLevel.Warning);
+                    CodeGenerationLogManager.LogMessage(CodeGenerationUtilities.FormatString("Error while reading basic software implementation configuration from file '{0}'.", file.FullPath), BuilderTypes.Output.VerbosityLevel.Warning);
                     CodeGenerationLogManager.LogMessage(e.ToString());
                 }
 			}
@@ -122,7 +120,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration.BswIm
 
 		private static void Init()
 		{
-			CodeGenerationLogManager.LogMessage(string.Format("Initializing ..."));
+			CodeGenerationLogManager.LogMessage("Initializing ...");
 			TargetModulesDirectoryAccess targetModulesDirectory = Parameters.TargetModulesDirectory;
 			CodeGenerationLogManager.LogMessage(string.Format("Using application root {0}.", targetModulesDirectory.FullPath));
 

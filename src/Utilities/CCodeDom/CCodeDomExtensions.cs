@@ -188,10 +188,10 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>Returns the expression of the created variable</returns>
         public static CCodeVariableReferenceExpression AddVariable(this CCodeBlockStatement block, string variableName, CCodeTypeReference typeReference)
         {
-            CCodeVariableDeclarationStatement myHelper = new CCodeVariableDeclarationStatement(typeReference, variableName);
-            CCodeVariableDefinitionStatement myDefination = new CCodeVariableDefinitionStatement(myHelper);
-            block.Definitions.Add(myDefination);
-            return new CCodeVariableReferenceExpression(myDefination);
+            CCodeVariableDeclarationStatement declaration = new CCodeVariableDeclarationStatement(typeReference, variableName);
+            CCodeVariableDefinitionStatement definition = new CCodeVariableDefinitionStatement(declaration);
+            block.Definitions.Add(definition);
+            return new CCodeVariableReferenceExpression(definition);
         }
 
         /// <summary>
@@ -203,10 +203,10 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>Returns the expression of the created variable</returns>
         public static CCodeVariableReferenceExpression AddVariable(this CCodeSourceFile block, string variableName, CCodeTypeReference typeReference)
         {
-            CCodeVariableDeclarationStatement myHelper = new CCodeVariableDeclarationStatement(typeReference, variableName);
-            CCodeVariableDefinitionStatement myDefination = new CCodeVariableDefinitionStatement(myHelper);
-            block.VariableDefinitions.Add(myDefination);
-            return new CCodeVariableReferenceExpression(myDefination);
+            CCodeVariableDeclarationStatement declaration = new CCodeVariableDeclarationStatement(typeReference, variableName);
+            CCodeVariableDefinitionStatement definition = new CCodeVariableDefinitionStatement(declaration);
+            block.VariableDefinitions.Add(definition);
+            return new CCodeVariableReferenceExpression(definition);
         }
 
         /// <summary>
@@ -218,9 +218,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>Returns the expression of the created variable</returns>
         public static CCodeVariableReferenceExpression AddVariable(this CCodeHeaderFile block, string variableName, CCodeTypeReference typeReference)
         {
-            CCodeVariableDeclarationStatement myHelper = new CCodeVariableDeclarationStatement(typeReference, variableName);
-            block.VariableDeclarations.Add(myHelper);
-            return new CCodeVariableReferenceExpression(myHelper);
+            CCodeVariableDeclarationStatement declaration = new CCodeVariableDeclarationStatement(typeReference, variableName);
+            block.VariableDeclarations.Add(declaration);
+            return new CCodeVariableReferenceExpression(declaration);
         }
 
         /// <summary>
@@ -333,10 +333,10 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>#if (service enabled) statement #endif</returns>
         public static CCodePreprocessorIfStatement EnableIfServiceEnabled(this CCodeStatement statement, string serviceName)
         {
-            var eisElse = new CCodePreprocessorIfStatement();
-            eisElse.Condition = CCodeDomUtilities.IfServiceEnabledOrDisabled(serviceName, true);
-            eisElse.TrueStatements.Add(statement);
-            return eisElse;
+            var preprocessorIfStatement = new CCodePreprocessorIfStatement();
+            preprocessorIfStatement.Condition = CCodeDomUtilities.IfServiceEnabledOrDisabled(serviceName, true);
+            preprocessorIfStatement.TrueStatements.Add(statement);
+            return preprocessorIfStatement;
         }
 
         /// <summary>
@@ -347,10 +347,10 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         /// <returns>#if (service disabled) statement #endif</returns>
         public static CCodePreprocessorIfStatement EnableIfServiceDisabled(this CCodeStatement statement, string serviceName)
         {
-            var eisElse = new CCodePreprocessorIfStatement();
-            eisElse.Condition = CCodeDomUtilities.IfServiceEnabledOrDisabled(serviceName, false);
-            eisElse.TrueStatements.Add(statement);
-            return eisElse;
+            var preprocessorIfStatement = new CCodePreprocessorIfStatement();
+            preprocessorIfStatement.Condition = CCodeDomUtilities.IfServiceEnabledOrDisabled(serviceName, false);
+            preprocessorIfStatement.TrueStatements.Add(statement);
+            return preprocessorIfStatement;
         }
 
         /// <summary>

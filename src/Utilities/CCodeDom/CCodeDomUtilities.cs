@@ -208,7 +208,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
         {
             var showMessageFunction = new CCodeFunctionReferenceExpression(OsimShowMessageFunctionName);
 
-            var functioCall = new CCodeFunctionInvokeStatement(showMessageFunction)
+            var functionCallStatement = new CCodeFunctionInvokeStatement(showMessageFunction)
             {
                 Parameters =
                 {
@@ -221,11 +221,11 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Utilities.CCodeDom
             {
                 foreach (var messageParameter in messageParameters)
                 {
-                    functioCall.Parameters.Add(messageParameter);
+                    functionCallStatement.Parameters.Add(messageParameter);
                 }
             }
 
-            return functioCall.EnableIfServiceEnabled(OsimMessageServiceDefine);
+            return functionCallStatement.EnableIfServiceEnabled(OsimMessageServiceDefine);
         }
         #endregion CreateOsimShowMessageStatement
 
