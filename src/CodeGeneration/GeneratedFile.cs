@@ -112,7 +112,7 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.CodeGeneration
                 throw new ArgumentNullException("fileName");
             }
 
-            Name = fileName + "_generated";
+            Name = fileName + Constants.GeneratedCodeFileSuffix;
             this.dependencies = new List<ICodeFile>();
             fileHeaderInfo = CodeGenerationFileHeaderInformation.CreateCodeGenerationFileHeaderInformation(generator);
             this.Generator = generator;

@@ -14,9 +14,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="fileName">The file that could not be found.</param>
         public ArDefinitionFileNotFoundMessage(string fileName) : base(Severity.Error)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 2;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(fileName);

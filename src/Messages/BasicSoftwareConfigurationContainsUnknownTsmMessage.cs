@@ -15,9 +15,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="tsmIdentifier">Identifier of the TSM that is unknown.</param>
         public BasicSoftwareConfigurationContainsUnknownTsmMessage(string configurationName, string tsmIdentifier) : base(Severity.Notice)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 8;
             this.DialogFormat = DialogFormat.MsgFormatSource_occur;
             this.AddParameter(configurationName);

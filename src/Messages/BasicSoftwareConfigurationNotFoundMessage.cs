@@ -14,9 +14,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="bswImplementationName">The name of the basic software implementation that was not found.</param>
         public BasicSoftwareConfigurationNotFoundMessage(string bswImplementationName) : base(Severity.Error)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 1;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(bswImplementationName);

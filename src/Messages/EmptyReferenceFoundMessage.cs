@@ -14,9 +14,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="containerName">The container that holds the empty reference.</param>
         public EmptyReferenceFoundMessage(string containerName) : base(Severity.Warning)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 12;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(containerName);

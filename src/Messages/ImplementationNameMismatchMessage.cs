@@ -16,9 +16,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="foundConfigurationName">The basic software implementation name that can be retrieved from the given <paramref name="fileName"/>.</param>
         public ImplementationNameMismatchMessage(string fileName, string expectedConfigurationName, string foundConfigurationName) : base(Severity.Warning)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 5;
             this.DialogFormat = DialogFormat.MsgFormatSource_occur;
             this.AddParameter(fileName);

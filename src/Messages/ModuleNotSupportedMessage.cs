@@ -15,9 +15,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// <param name="bswImplementationName">The name of the basic software implementation.</param>
         public ModuleNotSupportedMessage(string definitionReference, string bswImplementationName) : base(Severity.Error)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 3;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(definitionReference);

@@ -17,9 +17,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         public TargetForReferenceNotFoundMessage(string reference, string containerName, string moduleName)
             : base(Severity.Error)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 7;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(reference);

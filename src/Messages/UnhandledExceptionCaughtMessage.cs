@@ -13,9 +13,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         /// </summary>
         public UnhandledExceptionCaughtMessage(string exceptionRepresentation) : base(Severity.Notice)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 9;
             this.DialogFormat = DialogFormat.MsgFormatSource_occur;
             this.AddParameter(exceptionRepresentation);

@@ -19,9 +19,9 @@ namespace torneTec.Veos.Common.Libraries.CodeGenerationBase.Messages
         public WrongReferenceTypeInContainerMessage(string moduleName, string reference, string containerName, string targetTypeName, string expectedTypeName)
             : base(Severity.Error)
         {
-            this.ModuleName = "CodeGenerationBase";
-            this.MainModuleNumber = 99;
-            this.SubModuleNumber = 1545;
+            this.ModuleName = Constants.ModuleName;
+            this.MainModuleNumber = Constants.MainModuleNumber;
+            this.SubModuleNumber = Constants.SubModuleNumber;
             this.MessageCode = 6;
             this.DialogFormat = DialogFormat.MsgFormatSource_warn_support;
             this.AddParameter(moduleName);
